@@ -1,8 +1,5 @@
 using UnityEngine;
-using UnityEngine.Profiling;
 using System.Collections.Generic;
-using Doozy.Engine;
-using Doozy.Engine.UI;
 using MEC;
 using System.Linq;
 using Berry.Utils;

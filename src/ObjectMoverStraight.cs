@@ -1,4 +1,3 @@
-using Berry.UI;
 using Berry.Utils;
 using MEC;
 using System;

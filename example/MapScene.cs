@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds in code the objects that the game's scene holds, wired as the inspector would wire them.
+/// Objects are built inactive, filled, then activated, as a loaded scene wakes them.
+/// </summary>
+public static class MapScene
+{
+    public static GameObject Build()
+    {
+        var root = new GameObject("Scene");
+        root.SetActive(false);
+        // Prefabs live under an inactive holder, so they never wake; their clones do.
+        var prefabs = Child(root, "Prefabs");
+        prefabs.SetActive(false);
+
+        Child(root, "ObjectBuffer").AddComponent<ObjectBuffer>();
+
+        var tabLabel = Child(root, "TabLabel");
+        var label = tabLabel.AddComponent<Text>();
+        var tab = Child(root, "CharactersTab");
+        var toggle = tab.AddComponent<Toggle>();
+        var pageTab = tab.AddComponent<ToggleEventIntCustomization>();
+        pageTab.PageInd = 1;
+        toggle.onValueChanged.AddListener(pageTab.ToggleButtonPressed);
+        pageTab.onClickEvent.AddListener(i => label.text = "page " + i);
+
+        root.SetActive(true);
+        return root;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        var g = new GameObject(name);
+        g.transform.SetParent(parent.transform, false);
+        return g;
+    }
+}

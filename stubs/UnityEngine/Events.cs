@@ -1,0 +1,31 @@
+// Stand-in for Unity's UnityEngine.Events (not the real engine).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        protected List<Delegate> mCalls = new List<Delegate>();
+        public void RemoveAllListeners() => mCalls.Clear();
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => mCalls.Add(call);
+        public void RemoveListener(UnityAction call) => mCalls.Remove(call);
+        public void Invoke() { foreach (UnityAction c in mCalls.ToArray()) c(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => mCalls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => mCalls.Remove(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in mCalls.ToArray()) c(arg0); }
+    }
+}
