@@ -5,8 +5,14 @@ using UnityEngine.UI;
 /// Builds in code the objects that the game's scene holds, wired as the inspector would wire them.
 /// Objects are built inactive, filled, then activated, as a loaded scene wakes them.
 /// </summary>
-public static class MapScene
+public static partial class MapScene
 {
+    // Each part of the game adds its objects in a file of its own.
+    static partial void BuildField(GameObject root, GameObject prefabs);
+    static partial void BuildPages(GameObject root, GameObject prefabs);
+    static partial void BuildMap(GameObject root, GameObject prefabs);
+    static partial void BuildCollections(GameObject root, GameObject prefabs);
+
     public static GameObject Build()
     {
         var root = new GameObject("Scene");
@@ -26,6 +32,10 @@ public static class MapScene
         toggle.onValueChanged.AddListener(pageTab.ToggleButtonPressed);
         pageTab.onClickEvent.AddListener(i => label.text = "page " + i);
 
+        BuildField(root, prefabs);
+        BuildPages(root, prefabs);
+        BuildMap(root, prefabs);
+        BuildCollections(root, prefabs);
         root.SetActive(true);
         return root;
     }
