@@ -48,6 +48,10 @@ public static class Program
                 UnityEngine.Screen.width = int.Parse(words[1]);
                 UnityEngine.Screen.height = int.Parse(words[2]);
                 break;
+            case "swap":
+                // A swap on the field, as the swap code (not in this repository) counts it.
+                SessionAssistant.main.swapEvent++;
+                break;
             case "show":
                 return target ? Show(target) : "not on screen: " + arg + "\n";
             default:

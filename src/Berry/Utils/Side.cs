@@ -1,0 +1,15 @@
+namespace Berry.Utils
+{
+    public enum Side
+    {
+        Null,
+        Top,
+        Bottom,
+        Right,
+        Left,
+        TopRight,
+        TopLeft,
+        BottomRight,
+        BottomLeft
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FieldObjectAnimation : MonoBehaviour
+{
+    public void Play(string trigger)
+    {
+        GetComponent<Animator>().SetTrigger(trigger);
+    }
+}
