@@ -33,10 +33,10 @@ public static class Program
         switch (words[0])
         {
             case "click":
-                result = EngineLoop.Click(target) ? "" : "nothing to click: " + arg + "\n";
+                result = ZXInteraction.GlobalInteraction && EngineLoop.Click(target) ? "" : "nothing to click: " + arg + "\n";
                 break;
             case "press":
-                result = Press(target) ? "" : "nothing to press: " + arg + "\n";
+                result = ZXInteraction.GlobalInteraction && Press(target) ? "" : "nothing to press: " + arg + "\n";
                 break;
             case "wait":
                 EngineLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));

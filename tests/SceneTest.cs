@@ -13,6 +13,8 @@ public abstract class SceneTest
     protected SceneTest()
     {
         EngineLoop.Clear();
+        ZXInteraction.SetGlobalInteraction(true, true);
+        CPanel.uiAnimation = 0;
         Scene = MapScene.Build();
         EngineLoop.Frame();
     }
