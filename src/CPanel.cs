@@ -8,9 +8,11 @@ using UnityEngine;
 public class CPanel : MonoBehaviour
 {
     public static int uiAnimation;
+    bool mVisible;
 
     public void SetVisible(bool visible, bool immediate)
     {
+        mVisible = visible;
         var animator = GetComponent<Animator>();
         if (visible || immediate || !animator)
         {
@@ -26,12 +28,18 @@ public class CPanel : MonoBehaviour
 
     IEnumerator<float> AnimationRoutine(Animator animator, string state, bool visible)
     {
+        // The animation may wait behind another one still playing.
+        while (animator && !animator.GetCurrentAnimatorStateInfo(0).IsTag(state))
+        {
+            yield return 0f;
+        }
         while (animator && animator.GetCurrentAnimatorStateInfo(0).IsTag(state))
         {
             yield return 0f;
         }
         uiAnimation--;
-        if (!visible && animator)
+        // A page shown again while it was hiding stays.
+        if (!mVisible && animator)
         {
             gameObject.SetActive(false);
         }

@@ -7,6 +7,7 @@ public class SessionAssistant : MonoBehaviour
     public Camera FieldCamera;
     // Counts the player's swaps.
     public int swapEvent;
+    public LevelList levelList;
 
     void Awake()
     {
