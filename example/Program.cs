@@ -52,6 +52,10 @@ public static class Program
                 // A swap on the field, as the swap code (not in this repository) counts it.
                 SessionAssistant.main.swapEvent++;
                 break;
+            case "win":
+                LevelProfile.main = Level.all[int.Parse(arg)].FirstStageProfile;
+                SessionAssistant.main.YouWinHack();
+                break;
             case "show":
                 return target ? Show(target) : "not on screen: " + arg + "\n";
             default:
@@ -79,17 +83,26 @@ public static class Program
         return false;
     }
 
-    // The object's components' public fields, as the inspector shows them, then what is on screen under it.
+    // The object's components' public fields and the game's own properties, as the inspector shows them,
+    // then what is on screen under it.
     public static string Show(GameObject target)
     {
         var text = target.name + "\n";
         foreach (var c in target.GetComponents<Component>())
         {
-            var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
-                .Select(f => f.Name + "=" + Value(f.GetValue(c)));
-            text += "  [" + c.GetType().Name + "] " + string.Join(", ", fields) + "\n";
+            text += "  [" + c.GetType().Name + "] " + Members(c, 0) + "\n";
         }
         return text + Screen(target.transform, "  ");
+    }
+
+    static string Members(object o, int depth)
+    {
+        var fields = o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+            .Select(f => f.Name + "=" + Value(f.GetValue(o), depth));
+        var properties = o.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+            .Where(p => p.DeclaringType.Assembly != typeof(Component).Assembly && p.GetIndexParameters().Length == 0)
+            .Select(p => p.Name + "=" + Value(p.GetValue(o), depth));
+        return string.Join(", ", fields.Concat(properties));
     }
 
     static string Screen(Transform parent, string indent)
@@ -105,11 +118,15 @@ public static class Program
         return text;
     }
 
-    static string Value(object v)
+    static string Value(object v, int depth)
     {
         if (v is UnityEngine.Object o) return o ? o.name : "null";
         if (v is string || v == null) return "\"" + v + "\"";
-        if (v is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Value)) + "]";
+        var type = v.GetType();
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.KeyValuePair<,>))
+            return Value(type.GetProperty("Key").GetValue(v), depth) + ": " + Value(type.GetProperty("Value").GetValue(v), depth);
+        if (v is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(x => Value(x, depth))) + "]";
+        if (type.IsClass && type.IsSerializable && type.Assembly != typeof(object).Assembly && depth < 3) return "{" + Members(v, depth + 1) + "}";
         return v.ToString();
     }
 }

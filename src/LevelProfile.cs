@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 /// <summary>
 /// The level being played or chosen.
@@ -8,4 +9,14 @@ public class LevelProfile
 {
     public static LevelProfile main;
     public int level;
+    public int levelNumber;
+    public LevelMapType LevelType;
+    public string AltarBuildingName;
+    public Vector3 LevelButtonPosition;
+}
+
+public enum LevelMapType
+{
+    Regular,
+    Altar
 }

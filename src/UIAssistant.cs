@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Shows one page at a time from the pages under it, keeping the history of the pages shown before.
@@ -11,12 +12,36 @@ public class UIAssistant : MonoBehaviour
     List<CPanel> mPages;
     List<CPanel> mHistory = new List<CPanel>();
     CPanel mCurrent;
+    bool mPortrait;
 
     void Awake()
     {
         main = this;
         mPages = GetComponentsInChildren<CPanel>(true).ToList();
         mCurrent = mPages.FirstOrDefault(x => x.gameObject.activeSelf);
+        mPortrait = Screen.height >= Screen.width;
+    }
+
+    // Tells the listeners under the pages when the screen turns between portrait and landscape.
+    void Update()
+    {
+        if (mPortrait == Screen.height >= Screen.width)
+        {
+            return;
+        }
+        mPortrait = !mPortrait;
+        foreach (var listener in GetComponentsInChildren<IOrientationUpdateListener>(true))
+        {
+            listener.OrientationChanged(((Component)listener).gameObject.activeInHierarchy);
+        }
+    }
+
+    public static void EnableButtons(Component parent, bool enable)
+    {
+        foreach (var button in parent.GetComponentsInChildren<Button>(true))
+        {
+            button.interactable = enable;
+        }
     }
 
     public void ShowPage(string name, bool immediate = false, bool addToHistory = true)

@@ -23,4 +23,13 @@ public static class UnityExtensions
         }
         return null;
     }
+
+    public static void SetLayerRecursively(this GameObject gameObject, int layer)
+    {
+        gameObject.layer = layer;
+        foreach (Transform child in gameObject.transform)
+        {
+            child.gameObject.SetLayerRecursively(layer);
+        }
+    }
 }

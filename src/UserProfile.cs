@@ -10,6 +10,40 @@ public class UserProfile : User
     public UserBuildings buildings = new UserBuildings();
     public ProfileDictionary<int, LevelData> levels = new ProfileDictionary<int, LevelData>();
     public ProfileDictionary<int, MapCardData> worlds = new ProfileDictionary<int, MapCardData>();
+    public ProfileDictionary<NotificationCounterNames, int> WorldNotificationCounters = new ProfileDictionary<NotificationCounterNames, int>();
+    public ProfileDictionary<string, int> items = new ProfileDictionary<string, int>();
+    public InventoryItemsActivator inventoryItemsActivator = new InventoryItemsActivator();
+    public List<string> tutorials = new List<string>();
+
+    // The count of an inventory item.
+    public int this[string itemId]
+    {
+        get { return items[itemId]; }
+        set { items[itemId] = value; }
+    }
+}
+
+// A collections tab's counter: 0 none, 1 new, -1 seen.
+public enum NotificationCounterNames
+{
+    CollectionsCharactersPanel,
+    CollectionsBuildingsPanel,
+    CollectionsObstaclesPanel
+}
+
+// The items the player has had at least once.
+[Serializable]
+public class InventoryItemsActivator
+{
+    public List<string> items = new List<string>();
+
+    public void ActivateExistanceItem(string itemId)
+    {
+        if (!items.Contains(itemId))
+        {
+            items.Add(itemId);
+        }
+    }
 }
 
 [Serializable]

@@ -1,0 +1,6 @@
+/// <summary>
+/// The character's level, to play.
+/// </summary>
+public class AltarPlayLevelPopup : AltarPopup
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The character's quest.
+/// </summary>
+public class AltarQuestPopup : AltarPopup
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// An icon flying over the UI.
+/// </summary>
+public class IconUIFlyer : IconFlyer
+{
+}
