@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Builds in code the objects that the game's scene holds, wired as the inspector would wire them.
@@ -22,15 +21,6 @@ public static partial class MapScene
         prefabs.SetActive(false);
 
         Child(root, "ObjectBuffer").AddComponent<ObjectBuffer>();
-
-        var tabLabel = Child(root, "TabLabel");
-        var label = tabLabel.AddComponent<Text>();
-        var tab = Child(root, "CharactersTab");
-        var toggle = tab.AddComponent<Toggle>();
-        var pageTab = tab.AddComponent<ToggleEventIntCustomization>();
-        pageTab.PageInd = 1;
-        toggle.onValueChanged.AddListener(pageTab.ToggleButtonPressed);
-        pageTab.onClickEvent.AddListener(i => label.text = "page " + i);
 
         BuildField(root, prefabs);
         BuildPages(root, prefabs);

@@ -8,6 +8,11 @@ public static class UserProfileUtils
         Write("profile.json", ProfileAssistant.main.local_profile);
     }
 
+    public static void WriteElementStates(bool immediately)
+    {
+        Write("elements.json", ProfileAssistant.main.local_profile.WorldNotificationCounters);
+    }
+
     static void Write(string fileName, object data)
     {
         Directory.CreateDirectory(Application.persistentDataPath);

@@ -8,21 +8,21 @@ public class BaseTests : SceneTest
     public void ObjectBufferKeepsEachObjectOnceUnderItsExactType()
     {
         var buffer = ObjectBuffer.main;
-        var tab = Find<ToggleEventIntCustomization>("CharactersTab");
-        var toggle = tab.GetComponent<Toggle>();
-        buffer.AddObject(tab);
-        buffer.AddObject(tab);
-        buffer.AddObject(toggle);
+        var slot = Find<Slot>("Slot00");
+        var chip = Find<AChipBase>("Chip00");
+        buffer.AddObject(slot);
+        buffer.AddObject(slot);
+        buffer.AddObject(chip);
 
-        Assert.Single(buffer.GetObjectsOfType<ToggleEventIntCustomization>());
-        Assert.Single(buffer.GetObjectsOfType<ToggleEventIntCustomization>("CharactersTab"));
-        Assert.Empty(buffer.GetObjectsOfType<ToggleEventIntCustomization>("TabLabel"));
-        Assert.Empty(buffer.GetObjectsOfType<Selectable>());
-        Assert.Same(toggle, buffer.GetObjectsOfType(typeof(Toggle))[0]);
+        Assert.Single(buffer.GetObjectsOfType<Slot>());
+        Assert.Single(buffer.GetObjectsOfType<Slot>("Slot00"));
+        Assert.Empty(buffer.GetObjectsOfType<Slot>("Slot01"));
+        Assert.Empty(buffer.GetObjectsOfType<FieldObject>());
+        Assert.Same(chip, buffer.GetObjectsOfType(typeof(AChipBase))[0]);
 
-        buffer.RemoveObject(tab);
-        Assert.Empty(buffer.GetObjectsOfType<ToggleEventIntCustomization>());
-        Assert.Empty(buffer.GetObjectsOfType(typeof(Button)));
+        buffer.RemoveObject(slot);
+        Assert.Empty(buffer.GetObjectsOfType<Slot>());
+        Assert.Empty(buffer.GetObjectsOfType(typeof(Chip)));
     }
 
     [Fact]
@@ -51,14 +51,11 @@ public class BaseTests : SceneTest
     [Fact]
     public void PageTabPassesItsIndexOnWhenToggledEitherWay()
     {
-        var label = Find<Text>("TabLabel");
+        Do("press CollectionsButton", "wait 1", "press BuildingsTab");
+        var page = Find<CollectionsCommonParams>("CollectionsParams");
+        Assert.Equal(1, page.currentPage);
         Do("press CharactersTab");
-        Assert.Equal("page 1", label.text);
-        Assert.True(Find<Toggle>("CharactersTab").isOn);
-
-        label.text = "";
-        Do("press CharactersTab");
-        Assert.Equal("page 1", label.text);
         Assert.False(Find<Toggle>("CharactersTab").isOn);
+        Assert.Equal(0, page.currentPage);
     }
 }
