@@ -71,6 +71,15 @@ public static partial class MapScene
         altar.UnlockModeEvent.AddListener(altar.ShowQuestPopup);
         altar.GetAwardEvent.AddListener(altar.ShowChestPopup);
 
+        // A second character, whose quest the player has taken (state 3): it trades its reward.
+        var trader = Child(map.CurrentLocation.gameObject, "Trader").AddComponent<AltarBuilding>();
+        trader.transform.localPosition = new Vector3(4, 6);
+        trader.gameObject.AddComponent<Collider2D>();
+        trader.CameraAnchor = trader.transform;
+        trader.BuildingPrefab = altar.BuildingPrefab;
+        trader.UnlockModeEvent.AddListener(trader.ShowQuestPopup);
+        profile.buildings["Trader"].State = 3;
+
         var gift = altar.gameObject.AddComponent<YourPresentPopupData>();
         gift.PopupTitle1 = MapText("The Keeper's ");
         gift.PopupTitle2 = MapText("gift");
@@ -89,6 +98,7 @@ public static partial class MapScene
         Button(chest.gameObject, "ChestLater").onClick.AddListener(chest.Later);
         var quest = MapPopup<AltarQuestPopup>(ui, "AltarQuest", "CharactersQuest");
         Button(quest.gameObject, "QuestClose").onClick.AddListener(quest.Close);
+        Button(quest.gameObject, "QuestTrade").onClick.AddListener(trader.ShowTradingPopup);
         var play = MapPopup<AltarPlayLevelPopup>(ui, "AltarPlayLevel", "CharactersLevels");
         Button(play.gameObject, "PlayLevelClose").onClick.AddListener(play.Close);
         Page(ui, "NotEnoughLifes");

@@ -39,8 +39,9 @@ public class CollectionsTests : SceneTest
     {
         File.Delete(Path.Combine(Application.persistentDataPath, "elements.json"));
         Do("press CollectionsButton", "wait 1");
-        Assert.Equal("Altar", Cards("Characters").Single().nameLabel.text);
+        Assert.Equal(new[] { "Altar", "Trader" }, Cards("Characters").Select(x => x.nameLabel.text));
         Assert.True(Cards("Characters")[0].activeMark.activeSelf);
+        Assert.True(Cards("Characters")[1].activeMark.activeSelf);
         Assert.Equal("Mill", Cards("Buildings").Single().nameLabel.text);
         Assert.False(Cards("Buildings")[0].activeMark.activeSelf);
         Assert.Equal("Rock", Cards("Obstacles").Single().nameLabel.text);
@@ -110,7 +111,7 @@ public class CollectionsTests : SceneTest
         Do("press CollectionsButton", "wait 1", "press CollectionsBack", "wait 1");
         Assert.Empty(Scene.GetComponentsInChildren<UnityEngine.UI.GridLayoutGroup>(true).SelectMany(x => x.GetComponentsInChildren<CollectionOnPageItem>(true)));
         Do("press CollectionsButton", "wait 1");
-        Assert.Single(Cards("Characters"));
+        Assert.Equal(2, Cards("Characters").Length);
         Assert.Single(Cards("Obstacles"));
     }
 
