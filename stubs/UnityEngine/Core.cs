@@ -223,9 +223,11 @@ namespace UnityEngine
                 EngineLoop.Call(c, "Awake");
             }
             bool live = !c.mDestroyed && g.activeInHierarchy && (!(c is Behaviour b) || b.mEnabled);
-            if (live == c.mLive) return;
-            c.mLive = live;
-            EngineLoop.Call(c, live ? "OnEnable" : "OnDisable");
+            if (live != c.mLive)
+            {
+                c.mLive = live;
+                EngineLoop.Call(c, live ? "OnEnable" : "OnDisable");
+            }
             if (!g.activeInHierarchy) EngineLoop.StopAll(c as MonoBehaviour);
         }
 
