@@ -41,7 +41,9 @@ public static partial class MapScene
             button.levelNumber = i;
             button.Lock = Child(button.gameObject, "Lock");
         }
-        MapLevel(map.gameObject, "AltarLevel", 1, 1, 101);
+        var altarLevel = MapLevel(map.gameObject, "AltarLevel", 1, 1, 101).GetComponent<Level>().FirstStageProfile;
+        altarLevel.LevelType = LevelMapType.Altar;
+        altarLevel.AltarBuildingName = "Altar";
         map.CurrentLocation = Child(map.gameObject, "Location").transform;
 
         var altar = Child(map.CurrentLocation.gameObject, "Altar").AddComponent<AltarBuilding>();
@@ -91,7 +93,6 @@ public static partial class MapScene
         gift.GotItEvent.AddListener(altar.TryOpenLevels);
 
         var trading = MapPopup<AltarTradingPopup>(ui, "AltarTrading", "CharactersConverted");
-        Button(trading.gameObject, "TradingTrade").onClick.AddListener(trading.Trade);
         Button(trading.gameObject, "TradingClose").onClick.AddListener(trading.Close);
         var chest = MapPopup<AltarChestPopup>(ui, "AltarChest", "CharactersChest");
         Button(chest.gameObject, "ChestOpen").onClick.AddListener(chest.Open);
@@ -99,6 +100,10 @@ public static partial class MapScene
         var quest = MapPopup<AltarQuestPopup>(ui, "AltarQuest", "CharactersQuest");
         Button(quest.gameObject, "QuestClose").onClick.AddListener(quest.Close);
         Button(quest.gameObject, "QuestTrade").onClick.AddListener(trader.ShowTradingPopup);
+        // The trade ends the quest too: back to the map.
+        var trade = Button(trading.gameObject, "TradingTrade").onClick;
+        trade.AddListener(trading.Trade);
+        trade.AddListener(quest.Close);
         var play = MapPopup<AltarPlayLevelPopup>(ui, "AltarPlayLevel", "CharactersLevels");
         Button(play.gameObject, "PlayLevelClose").onClick.AddListener(play.Close);
         Page(ui, "NotEnoughLifes");

@@ -24,10 +24,10 @@ public class SessionAssistant : MonoBehaviour
         return Slot.all.Values.All(s => !s.chip || s.chip.activePhysics);
     }
 
-    // A new session of LevelProfile.main starts with no swaps made.
+    // A new session of LevelProfile.main: no building waits for a check any more.
     public static void Reset()
     {
-        main.swapEvent = 0;
+        main.ObjectsToCheck.Clear();
     }
 
     // Wins LevelProfile.main at once.

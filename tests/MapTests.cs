@@ -70,17 +70,22 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void PopupsOpenOnTheirPagesBoundToTheAltar()
+    public void WinningTheAltarsLevelTurnsItIntoAChest()
     {
-        Altar.ShowTradingPopup();
-        Do("wait 2", "press TradingTrade");
-        Assert.Equal(6, Altar.State);
-        Assert.Equal(4, Profile.buildings["Altar"].State);
-        Assert.Equal(1, AchievAssistant.main.progress.Values.Single());
+        ReadyToPlay();
+        Do("win 101", "wait 4");
+        Assert.Equal(5, Profile.buildings["Altar"].State);
+    }
 
-        Altar.State = 3;
-        Do("wait 1", "click Altar", "wait 1");
-        Assert.True(Find<AltarQuestPopup>("CharactersQuest"));
+    [Fact]
+    public void TraderTradesFromItsQuestOnceAndTheMapComesBack()
+    {
+        Do("wait 6", "click Trader", "wait 2", "press QuestTrade", "wait 3", "press TradingTrade", "wait 1");
+        Assert.Equal(6, Find<AltarBuilding>("Trader").State);
+        Assert.Equal(4, Profile.buildings["Trader"].State);
+        Assert.Equal(1, AchievAssistant.main.progress.Values.Single());
+        Assert.NotNull(GameObject.Find("Map"));
+        Assert.Null(GameObject.Find("AltarQuest"));
     }
 
     [Fact]
