@@ -50,7 +50,8 @@ public static class Program
                 break;
             case "swap":
                 // A swap on the field, as the swap code (not in this repository) counts it.
-                SessionAssistant.main.swapEvent++;
+                if (ZXInteraction.GlobalInteraction) SessionAssistant.main.swapEvent++;
+                else result = "input is held\n";
                 break;
             case "win":
                 LevelProfile.main = Level.all[int.Parse(arg)].FirstStageProfile;
@@ -97,8 +98,10 @@ public static class Program
 
     static string Members(object o, int depth)
     {
-        var fields = o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
+        var fields = o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)))
             .Select(f => f.Name + "=" + Value(f.GetValue(o), depth));
+        if (o is Behaviour b) fields = fields.Prepend("enabled=" + b.enabled);
         var properties = o.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
             .Where(p => p.DeclaringType.Assembly != typeof(Component).Assembly && p.GetIndexParameters().Length == 0)
             .Select(p => p.Name + "=" + Value(p.GetValue(o), depth));

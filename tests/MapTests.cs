@@ -95,7 +95,7 @@ public class MapTests : SceneTest
         Do("wait 2", "click Altar", "wait 1", "press ChestLater", "wait 0.6");
         Assert.Equal("ShowAgain", Anim);
 
-        Do("click Altar", "wait 1", "press ChestOpen", "wait 1.1");
+        Do("click Altar", "wait 1", "press ChestOpen", "wait 0.6");
         Assert.Equal("ShowOpened", Anim);
         Do("press GiftGetIt", "wait 1");
         Assert.Equal(-1, Altar.State);

@@ -90,16 +90,14 @@ namespace UnityEngine
         public float ClipLength = 0.5f;
         public string DefaultStateName = "", DefaultStateTag = "";
         Dictionary<string, int> mInts = new Dictionary<string, int>();
-        // Triggers set together play one after another, each for a clip length.
-        List<string> mTriggers = new List<string>();
+        string mTrigger;
         float mUntil;
-        void Advance() { while (mTriggers.Count > 0 && Time.time >= mUntil) { mTriggers.RemoveAt(0); mUntil += ClipLength; } }
-        bool InTrigger { get { Advance(); return mTriggers.Count > 0; } }
-        public string CurrentState => InTrigger ? mTriggers[0] : DefaultStateName;
-        public void SetTrigger(string name) { if (!InTrigger) mUntil = Time.time + ClipLength; mTriggers.Add(name); }
+        bool InTrigger => mTrigger != null && Time.time < mUntil;
+        public string CurrentState => InTrigger ? mTrigger : DefaultStateName;
+        public void SetTrigger(string name) { mTrigger = name; mUntil = Time.time + ClipLength; }
         public void SetInteger(string name, int value) => mInts[name] = value;
         public int GetInteger(string name) => mInts.TryGetValue(name, out int v) ? v : 0;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(CurrentState, InTrigger ? mTriggers[0] : DefaultStateTag);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(CurrentState, InTrigger ? mTrigger : DefaultStateTag);
     }
 
     public struct AnimatorStateInfo
