@@ -76,6 +76,18 @@ public class UiTests : SceneTest
     }
 
     [Fact]
+    public void InsideTheLevelSelectedPopupARiseIsNotMarked()
+    {
+        Do("press LeaderboardButton", "wait 1");
+        Find<LeaderBoard>("Content").gameObject.AddComponent<LevelSelectedPopUp>();
+        mProfile.scores[5] = 3000;
+        ShowBoard();
+        Do("wait 1");
+        Assert.DoesNotContain(Rows(), x => x.winnerMark.activeSelf || x.loserMark.activeSelf);
+        Assert.Equal(1, LeaderBoard.MyPlace);
+    }
+
+    [Fact]
     public void SelectMapPageSetsUpEachCardFromTheProfile()
     {
         mProfile.worlds[1].State = MapCardState.Locked;
@@ -145,7 +157,9 @@ public class UiTests : SceneTest
         Assert.Equal(2, AchievAssistant.main.checkedWorld);
         Assert.NotNull(GameObject.Find("WorldPrimaryAchievements"));
 
-        Do("press WorldPrimaryAchievementsBack", "wait 1", "press Play2");
+        Do("press WorldPrimaryAchievementsBack", "press Play2");
+        Assert.Equal(1, mProfile.CurrentMap);
+        Do("wait 1", "press Play2");
         Assert.Equal(2, mProfile.CurrentMap);
         Assert.NotNull(GameObject.Find("Map"));
     }
