@@ -28,11 +28,6 @@ public class CPanel : MonoBehaviour
 
     IEnumerator<float> AnimationRoutine(Animator animator, string state, bool visible)
     {
-        // The animation may wait behind another one still playing.
-        while (animator && !animator.GetCurrentAnimatorStateInfo(0).IsTag(state))
-        {
-            yield return 0f;
-        }
         while (animator && animator.GetCurrentAnimatorStateInfo(0).IsTag(state))
         {
             yield return 0f;
