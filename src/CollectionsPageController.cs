@@ -194,9 +194,8 @@ private void CreateContent(int tab)
             break;
         case NotificationCounterNames.CollectionsObstaclesPanel:
             var obstaclesTypeSetters = ((Component)LevelMap.main.CurrentLocation).GetComponentsInChildren<BuildingTypeSetter>().Where(st => st.buildingType == BuildingType.Obstacle);
-            // GetComponent may return null when a setter has no Building; CreateCollectionItem
-            // logs this but still passes null to Create.
-            var obstacles = obstaclesTypeSetters.Select(x => ((Component)x).GetComponent<Building>()).ToList();
+            // A setter with no Building gives no card.
+            var obstacles = obstaclesTypeSetters.Select(x => ((Component)x).GetComponent<Building>()).Where(b => b != null).ToList();
             foreach (var item in obstacles)
             {
                 CollectionItemCardState state = (item.State == -1 || item.State == 4) ? CollectionItemCardState.closed : CollectionItemCardState.active;

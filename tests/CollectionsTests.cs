@@ -55,6 +55,17 @@ public class CollectionsTests : SceneTest
     }
 
     [Fact]
+    public void AnObstacleSetterWithNoBuildingMakesNoCard()
+    {
+        var sign = new GameObject("Sign");
+        sign.AddComponent<BuildingTypeSetter>().buildingType = BuildingType.Obstacle;
+        sign.transform.SetParent(GameObject.Find("Location").transform);
+        Do("press CollectionsButton", "wait 1");
+        Assert.Equal("Rock", Cards("Obstacles").Single().nameLabel.text);
+        Assert.True(Cards("Characters")[0].activeMark.activeSelf);
+    }
+
+    [Fact]
     public void CardsAreClosedByTheirKindsRules()
     {
         GameObject.Find("Altar").GetComponent<Building>().State = 4;
