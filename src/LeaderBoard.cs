@@ -142,9 +142,9 @@ public class LeaderBoard : MonoBehaviour
         if (ScrollSnaper) {
             ScrollSnaper.CenterOnItem(target, () => {
                 var localScale = target.localScale;
-                iTween.ScaleBy(target.gameObject, iTween.Hash("x", 1.2, "y", 1.2, "time", 0.1f, "easyType", iTween.EaseType.linear));
+                iTween.ScaleBy(target.gameObject, iTween.Hash("x", 1.2, "y", 1.2, "time", 0.1f, "easetype", iTween.EaseType.linear));
                 // Restores the scale captured before the pulse, after the 0.1 s grow finishes.
-                iTween.ScaleTo(target.gameObject, iTween.Hash("scale", localScale, "delay", 0.1f, "time", 0.1f, "easyType", iTween.EaseType.linear));
+                iTween.ScaleTo(target.gameObject, iTween.Hash("scale", localScale, "delay", 0.1f, "time", 0.1f, "easetype", iTween.EaseType.linear));
             });
         }
     }

@@ -112,13 +112,13 @@ public class PoolParticleObject : PoolObject
     public void ChangeDuration(float dur)
     {
     
-            // Only changes the duration while a return is pending; that return is cancelled and
-            // not restarted.
+            // Only changes the duration while a return is pending; that return restarts with it.
             if (mKillRoutineHandle !=null)
             {
                 MEC.Timing.KillCoroutines(mKillRoutineHandle.Value);
                 mKillRoutineHandle = null;
                 SetDuration(dur);
+                mKillRoutineHandle = MEC.Timing.RunCoroutine(Kill().CancelWith(() => this != null));
             }
     }
 

@@ -267,7 +267,8 @@ public class SelectMapCard : MonoBehaviour
                 animator.SetTrigger("TimerHide");
                 animator.SetTrigger("NotCurrent");
 
-                SelectMap.main.SetPreviousCurrentMap();
+                if (ProfileAssistant.main.local_profile.CurrentMap == MapIndex)
+                    SelectMap.main.SetPreviousCurrentMap();
                 UserProfileUtils.WriteLocalProfileOnDevice();
                 break;
             }
