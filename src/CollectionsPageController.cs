@@ -174,7 +174,7 @@ private void CreateContent(int tab)
     switch (Pages[tab].NotifName)
     {
         case NotificationCounterNames.CollectionsCharactersPanel:
-            var altars = ((Component)LevelMap.main.CurrentLocation).GetComponentsInChildren<AltarBuilding>().ToList();
+            var altars = LevelMap.main.CurrentLocation.GetComponentsInChildren<AltarBuilding>().ToList();
 
             foreach (var item in altars)
             {
@@ -185,7 +185,7 @@ private void CreateContent(int tab)
             }
             break;
         case NotificationCounterNames.CollectionsBuildingsPanel:
-            var buildings = ((Component)LevelMap.main.CurrentLocation).GetComponentsInChildren<OpenLevelBuilding>().ToList();
+            var buildings = LevelMap.main.CurrentLocation.GetComponentsInChildren<OpenLevelBuilding>().ToList();
             foreach (var item in buildings)
             {
                 CollectionItemCardState state = (item.State == 3) ? CollectionItemCardState.closed : CollectionItemCardState.active;
@@ -193,9 +193,9 @@ private void CreateContent(int tab)
             }
             break;
         case NotificationCounterNames.CollectionsObstaclesPanel:
-            var obstaclesTypeSetters = ((Component)LevelMap.main.CurrentLocation).GetComponentsInChildren<BuildingTypeSetter>().Where(st => st.buildingType == BuildingType.Obstacle);
+            var obstaclesTypeSetters = LevelMap.main.CurrentLocation.GetComponentsInChildren<BuildingTypeSetter>().Where(st => st.buildingType == BuildingType.Obstacle);
             // A setter with no Building gives no card.
-            var obstacles = obstaclesTypeSetters.Select(x => ((Component)x).GetComponent<Building>()).Where(b => b != null).ToList();
+            var obstacles = obstaclesTypeSetters.Select(x => x.GetComponent<Building>()).Where(b => b != null).ToList();
             foreach (var item in obstacles)
             {
                 CollectionItemCardState state = (item.State == -1 || item.State == 4) ? CollectionItemCardState.closed : CollectionItemCardState.active;
@@ -259,7 +259,7 @@ private void ClearNotificationCounter(NotificationCounterNames notifName)
 {
     // Only a value of exactly 1 is cleared. It is set to -1, then saved and the badges refreshed;
     // other values stay unchanged.
-    int newValue = (int)ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName];
+    int newValue = ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName];
     if (newValue == 1)
     {
         ProfileAssistant.main.local_profile.WorldNotificationCounters[notifName] = -1;

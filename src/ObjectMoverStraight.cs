@@ -13,7 +13,7 @@ public class ObjectMoverStraight : ObjectMoverArc
     public static void MoveToGameObj(GameObject flyObj, Func<Transform> destFunc, Action<GameObject> onFinishMoving, bool lookAtTarget = false, float movingTime = -1)
     {
         // Runs only while flyObj compares non-null, and a destroyed Unity object compares as null.
-        Timing.RunCoroutine(MoveToGORoutine(flyObj, destFunc, onFinishMoving, lookAtTarget, movingTime).CancelWith(() => flyObj != null ? true : false));
+        Timing.RunCoroutine(MoveToGORoutine(flyObj, destFunc, onFinishMoving, lookAtTarget, movingTime).CancelWith(() => flyObj != null));
     }
     public static IEnumerator<float> MoveToGORoutine(GameObject obj, Func<Transform> destFunc, Action<GameObject> onFinishMoving, bool lookAtTarget = false, float movingTime = -1)
     {

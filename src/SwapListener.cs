@@ -37,7 +37,7 @@ public class SwapListener : MonoBehaviour
             // Polls every 0.1 s, so several swaps inside one poll fire only one event.
             yield return Timing.WaitUntilDone(Berry.Utils.Utils.WaitForAction(() => SessionAssistant.main.swapEvent > last_swapEvent, 0.1f).CancelWith(gameObject));
             last_swapEvent = SessionAssistant.main.swapEvent;
-            yield return Timing.WaitUntilDone(Berry.Utils.Utils.WaitForAction(new Func<bool>(SessionAssistant.main.CanIWait), 0.1f).CancelWith(gameObject));
+            yield return Timing.WaitUntilDone(Berry.Utils.Utils.WaitForAction(SessionAssistant.main.CanIWait, 0.1f).CancelWith(gameObject));
             EveryStepEvent.Invoke();
 
         }
