@@ -126,8 +126,7 @@ public class AltarBuilding : Building
 				// Placeholder {0} is the start level and {1} is the end level. For example, open
 				// rewards on levels 12, 15 and 14 give "12" and "15" with the plural items
 				// message.
-				string final_result = string.Format(message, startLevel, endLevel);
-				return new DialogCloudInfo{Message = final_result};			
+				return new DialogCloudInfo{Message = string.Format(message, startLevel, endLevel)};
 			}
 		}
 		else
@@ -137,8 +136,7 @@ public class AltarBuilding : Building
 			string message = levels.Count > 1 ? CloudMessage_Items.GetText() : CloudMessage_OneItem.GetText();
 			if (!string.IsNullOrEmpty(message))
 			{
-				string final_result = string.Format(message, startLevel, endLevel);
-				return new DialogCloudInfo{Message = final_result};			
+				return new DialogCloudInfo{Message = string.Format(message, startLevel, endLevel)};
 			}
 		}
 		// An empty message is returned when the chosen localized text is empty.
@@ -201,7 +199,6 @@ public class AltarBuilding : Building
 	private bool mBlockInvokeEventClick = false;
 	private void InvokeEventOnCameraFinish(UnityEngine.Events.UnityEvent evt)
 	{
-		AnimatorStateInfo state = mAnimator.GetCurrentAnimatorStateInfo(0);
         // The flag is cleared only after the coroutine has invoked the event. Later calls return
         // early until then.
         if (mBlockInvokeEventClick) return;
@@ -210,7 +207,7 @@ public class AltarBuilding : Building
 			// Killing by tag leaves at most one pending invoke running, and CancelWith stops it
 			// when this object is destroyed.
 			Timing.KillCoroutines("CharacterInvokeEvent");
-			CoroutineHandle handle = Timing.RunCoroutine(InvokeEventCoroutine(evt).CancelWith(gameObject), "CharacterInvokeEvent");
+			Timing.RunCoroutine(InvokeEventCoroutine(evt).CancelWith(gameObject), "CharacterInvokeEvent");
 		});
 	}
 	

@@ -170,7 +170,6 @@ foreach (var col in collections)
 
 private void CreateContent(int tab)
 {
-    var scroll = this.gameObject.GetComponentInChildren<ScrollRect>();
     switch (Pages[tab].NotifName)
     {
         case NotificationCounterNames.CollectionsCharactersPanel:

@@ -151,14 +151,12 @@ public class LeaderBoard : MonoBehaviour
 
 
     public void SnapToMe() {
-        RectTransform snapTo = null;
         LeaderBoardItem[] tr = transform.GetComponentsInChildren<LeaderBoardItem>();
         // Picks the row whose avatar holds the current user. If there is none, no scrolling
         // happens.
         var item = tr.FirstOrDefault(x => x.avatar.currentUser);
         if (item) {
-            snapTo = item.gameObject.GetComponent<RectTransform>();
-            SnapTo(snapTo);
+            SnapTo(item.gameObject.GetComponent<RectTransform>());
         }
     }
 

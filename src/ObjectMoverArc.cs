@@ -210,8 +210,7 @@ public class ObjectMoverArc : MonoBehaviour
             float max = Mathf.Max(Screen.width, Screen.height);
             k = 600 / max * 0.002f;
         }
-        float movingTime = dist * k;
-        return movingTime;
+        return dist * k;
     }
 
     /// <summary>

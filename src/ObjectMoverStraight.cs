@@ -60,10 +60,9 @@ public class ObjectMoverStraight : ObjectMoverArc
             var dest = destinationObj.position;
             timer += Time.deltaTime / movingTime;
             Vector3 linePos = Vector3.Lerp(startPos, dest, timer);
-            var newV = linePos;
             if (lookAtTarget)
             {
-                Vector3 vector3 = dest - newV;
+                Vector3 vector3 = dest - linePos;
                 var angle = Mathf.Atan2(vector3.y, vector3.x) * Mathf.Rad2Deg + 270;
                 obj.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 Debug.Log("--------- Look at target");
@@ -74,7 +73,7 @@ public class ObjectMoverStraight : ObjectMoverArc
             if(needUIScale)
                 flyRectTransform.sizeDelta = Vector2.Lerp(startSize, finishSize, timer);
 
-            obj.transform.position = newV;
+            obj.transform.position = linePos;
 
             yield return 0f;
         }

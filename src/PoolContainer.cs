@@ -59,9 +59,6 @@ public class PoolContainer
     {
         GameObject newObj = GameObject.Instantiate(sample.gameObject, objects_parent);
         newObj.name = sample.name;
-        Vector3 origScale = newObj.transform.localScale;
-        // Writes back the scale the instance already had after Instantiate.
-        newObj.transform.localScale = origScale;
         mObjects.Add(newObj.GetComponent<PoolObject>());
         // New instances start inactive, which is what marks them as free.
         newObj.SetActive(false);

@@ -73,12 +73,8 @@ public class YourPresentPopupBase : MonoBehaviour, IOrientationUpdateListener
         if (imageParent && mData.PopupImage)
         {
             GameObject tempo = Instantiate(mData.PopupImage, imageParent);
-            Vector3 objscale = tempo.transform.localScale;
             tempo.transform.localRotation = Quaternion.identity;
             tempo.transform.localPosition = Vector3.zero;
-            // Instantiate under a parent keeps the prefab's local scale, which is written back
-            // after the position and rotation reset.
-            tempo.transform.localScale = objscale;
         }
     }
 
