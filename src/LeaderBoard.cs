@@ -151,10 +151,10 @@ public class LeaderBoard : MonoBehaviour
 
 
     public void SnapToMe() {
-        LeaderBoardItem[] tr = transform.GetComponentsInChildren<LeaderBoardItem>();
+        LeaderBoardItem[] items = transform.GetComponentsInChildren<LeaderBoardItem>();
         // Picks the row whose avatar holds the current user. If there is none, no scrolling
         // happens.
-        var item = tr.FirstOrDefault(x => x.avatar.currentUser);
+        var item = items.FirstOrDefault(x => x.avatar.currentUser);
         if (item) {
             SnapTo(item.gameObject.GetComponent<RectTransform>());
         }

@@ -177,14 +177,14 @@ public class ObjectMoverArc : MonoBehaviour
 
             if (lookAtTarget)
             {
-                Vector3 vector3 = dest - obj.transform.position;
+                Vector3 direction = dest - obj.transform.position;
                 // Rotation updates only while both offsets exceed 10 units. Near alignment or
                 // arrival, the last angle is kept.
-                if (Mathf.Abs(vector3.x) > 10f && Mathf.Abs(vector3.y) > 10f)
+                if (Mathf.Abs(direction.x) > 10f && Mathf.Abs(direction.y) > 10f)
                 {
                     // Adding 270° turns the object's local up axis, rather than its right axis,
                     // toward the target.
-                    var angle = Mathf.Atan2(vector3.y, vector3.x) * Mathf.Rad2Deg + 270f;
+                    var angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 270f;
                     obj.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 }
             }

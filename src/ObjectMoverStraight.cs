@@ -62,8 +62,8 @@ public class ObjectMoverStraight : ObjectMoverArc
             Vector3 linePos = Vector3.Lerp(startPos, dest, timer);
             if (lookAtTarget)
             {
-                Vector3 vector3 = dest - linePos;
-                var angle = Mathf.Atan2(vector3.y, vector3.x) * Mathf.Rad2Deg + 270;
+                Vector3 direction = dest - linePos;
+                var angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 270;
                 obj.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
                 Debug.Log("--------- Look at target");
             }

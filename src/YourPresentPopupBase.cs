@@ -72,9 +72,9 @@ public class YourPresentPopupBase : MonoBehaviour, IOrientationUpdateListener
 
         if (imageParent && mData.PopupImage)
         {
-            GameObject tempo = Instantiate(mData.PopupImage, imageParent);
-            tempo.transform.localRotation = Quaternion.identity;
-            tempo.transform.localPosition = Vector3.zero;
+            GameObject image = Instantiate(mData.PopupImage, imageParent);
+            image.transform.localRotation = Quaternion.identity;
+            image.transform.localPosition = Vector3.zero;
         }
     }
 
