@@ -103,7 +103,7 @@ public class LeaderBoard : MonoBehaviour
 
         foreach (var item in realLeaderObjItems) {
             item.transform.SetParent(transform);
-            item.transform.localPosition = new Vector3(1f, 1f, 1f);
+            item.transform.localPosition = Vector3.one;
             item.transform.localScale = Vector3.one;
             item.transform.localEulerAngles = Vector3.zero;
             // Rows appear 0.1 s apart, so 10 players take about 1 s before the snap.

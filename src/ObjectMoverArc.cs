@@ -230,7 +230,7 @@ public class ObjectMoverArc : MonoBehaviour
 
     static int ArcDirectionScreen(Vector3 startPos, Vector3 endPos)
     {
-        Vector2 leftBottom = new Vector2(0, 0);
+        Vector2 leftBottom = Vector2.zero;
         Vector2 rightTop = new Vector2(Screen.width, Screen.height);
         return ArcDirection(startPos, endPos, leftBottom, rightTop);
     }

@@ -68,7 +68,7 @@ public class ObjectMoverStraight : ObjectMoverArc
                 Debug.Log("--------- Look at target");
             }
             else
-                obj.transform.rotation = Quaternion.Euler(Vector3.zero);
+                obj.transform.rotation = Quaternion.identity;
 
             if(needUIScale)
                 flyRectTransform.sizeDelta = Vector2.Lerp(startSize, finishSize, timer);
