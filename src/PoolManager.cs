@@ -10,7 +10,7 @@ public class PoolManager : MonoBehaviour {
 	public static PoolManager main;
 
 	/// <summary>
-	/// Pool tips
+	/// Pool types
 	/// </summary>
 	public enum PoolType
 	{
@@ -110,7 +110,7 @@ public class PoolManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Create pool form name
+	/// Create pool from name
 	/// </summary>
 	public void CreatePoolFromPrefabName(string name)
 	{
