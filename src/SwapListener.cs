@@ -1,5 +1,4 @@
 using Berry.Utils;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
